@@ -187,7 +187,7 @@ namespace Maps.Offline.Plugin.Manager
 
         public void ApplyAcquisitionParameters(object key, IAcquisitionParameters parameterObject)
         {
-            var message = "Operation 'apply Microscope settings is not supported for microscope offline mode.";
+            var message = "Operation 'apply Microscope settings' is not supported for microscope offline mode.";
             Log.Warning(message);
             throw new NotSupportedOperation(message);
         }

@@ -64,11 +64,11 @@ namespace Rendario.Applications.Perseus.Plugin.Offline.ViewModels
             {
                 var canServeTileLayer = selectionService.CurrentLayer is ITileLayer;
                 var tileLayer = selectionService.CurrentLayer as ITileLayer;
-                // The command is enabled when either correction is available, so Execute may still
-                // ask for a value the stitching service cannot supply.
+                // The command is enabled only when both values are available, as Execute asks for
+                // both.
                 if (stitchingService != null && canServeTileLayer)
                 {
-                    return (stitchingService.CanGetScanRotationOffset(tileLayer) || stitchingService.CanGetHfwCorrection(tileLayer));
+                    return (stitchingService.CanGetScanRotationOffset(tileLayer) && stitchingService.CanGetHfwCorrection(tileLayer));
                 }
                 return false;
             }
