@@ -28,15 +28,16 @@ namespace Maps.Offline.Plugin.Example
             var menus = new MenuPopulationService();
             var stitching = new StitchingService();
             var dialogs = new DialogService();
+            var configuration = new ConfigurationProvider();
             var locator = new ServiceLocator();
-            locator.Services.AddRange(new object[] { new ConfigurationProvider(), selection, new DispatcherService(),
+            locator.Services.AddRange(new object[] { configuration, selection, new DispatcherService(),
                 new LayersManagerService(), creation, ui, menus, new ApplicationService(), stitching, dialogs });
 
             var catalog = new DirectoryCatalog(AppContext.BaseDirectory, "Maps.Offline.Plugin.dll");
             var plugin = new CompositionContainer(catalog).GetExportedValue<IPluginFactory>();
             locator.Plugins.Add(plugin);
             plugin.Initialize(locator);
-            Console.WriteLine($"Plug-in: {plugin.DisplayName} {plugin.Version}");
+            Console.WriteLine($"Plug-in: {plugin.DisplayName} {plugin.Version}, settings section {configuration.Registrations.Values.Single()}");
 
             var manager = plugin.GetService<IMicroscopeManager>();
             Console.WriteLine($"Microscope: {manager.MicroscopeModel}, mode {manager.CurrentMode}");
@@ -72,7 +73,7 @@ namespace Maps.Offline.Plugin.Example
             selection.CurrentLayer = annotationLayer;
             var contexts = ui.AnnotationLayerControls.Where(c => c.CanServe(annotationLayer)).Select(c => c.Control.DataContext).ToList();
             Console.WriteLine($"{contexts.Count} annotation panels share one view model: {contexts.Distinct().Count() == 1}, " +
-                $"holding the layer: {(contexts[0] as AnnotationViewModel)?.CurrentLayer == annotationLayer}");
+                $"holding {annotationLayer.Name}: {(contexts[0] as AnnotationViewModel)?.CurrentLayer == annotationLayer}");
         }
     }
 }
