@@ -160,8 +160,8 @@ namespace Maps.Offline.Plugin
                     // The previous view model is disposed only after the control has been
                     // switched, so the view never binds to a disposed object.
                     var oldViewModel = tileSetEditViewModel;
-                    tileSetEditViewModel = selectionService.CurrentLayer is ITileLayer x
-                        ? new TileSetEditViewModel(serviceFactory, null, x)
+                    tileSetEditViewModel = selectionService.CurrentLayer is ITileLayer tileLayer
+                        ? new TileSetEditViewModel(serviceFactory, null, tileLayer)
                         : null;
                     dispatcherService.BeginInvoke(() =>
                     {
@@ -211,8 +211,8 @@ namespace Maps.Offline.Plugin
         {
             foreach (var plugin in pluginList)
             {
-                if (plugin is T)
-                    return plugin as T;
+                if (plugin is T service)
+                    return service;
             }
             return null;
         }
@@ -225,8 +225,8 @@ namespace Maps.Offline.Plugin
             var result = new List<T>();
             foreach (var plugin in pluginList)
             {
-                if (plugin is T)
-                    result.Add(plugin as T);
+                if (plugin is T service)
+                    result.Add(service);
             }
             return result;
         }
