@@ -62,13 +62,11 @@ namespace Rendario.Applications.Perseus.Plugin.Offline.ViewModels
         {
             try
             {
-                var canServeTileLayer = selectionService.CurrentLayer is ITileLayer;
-                var tileLayer = selectionService.CurrentLayer as ITileLayer;
                 // The command is enabled only when both values are available, as Execute asks for
                 // both.
-                if (stitchingService != null && canServeTileLayer)
+                if (stitchingService != null && selectionService.CurrentLayer is ITileLayer tileLayer)
                 {
-                    return (stitchingService.CanGetScanRotationOffset(tileLayer) && stitchingService.CanGetHfwCorrection(tileLayer));
+                    return stitchingService.CanGetScanRotationOffset(tileLayer) && stitchingService.CanGetHfwCorrection(tileLayer);
                 }
                 return false;
             }
