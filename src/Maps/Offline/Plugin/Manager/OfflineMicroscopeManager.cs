@@ -108,9 +108,9 @@ namespace Maps.Offline.Plugin.Manager
         private static bool GetOnlineSetting()
         {
             // Reads the configuration file of this assembly rather than the host executable's.
-            var current = System.Configuration.ConfigurationManager.OpenExeConfiguration(
+            var configuration = System.Configuration.ConfigurationManager.OpenExeConfiguration(
                 typeof(OfflineMicroscopeManager).Assembly.Location);
-            var settings = (System.Configuration.AppSettingsSection)current.GetSection("appSettings");
+            var settings = (System.Configuration.AppSettingsSection)configuration.GetSection("appSettings");
             var value = settings.Settings["Online"]?.Value;
             // A missing or empty value means false; any other value that is not a boolean makes
             // bool.Parse throw.
