@@ -12,7 +12,7 @@ namespace Maps.Plugins.Interfaces
 {
     public interface IPluginFactory
     {
-        void Initialize(IServiceLocator serviceFactory);
+        void Initialize(IServiceLocator serviceLocator);
         string DisplayName { get; }
         Version Version { get; }
         T GetService<T>() where T : class;

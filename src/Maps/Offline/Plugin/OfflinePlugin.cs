@@ -27,7 +27,7 @@ namespace Maps.Offline.Plugin
         private static readonly Guid guid = new Guid("{716C1DD3-03C5-4BE9-B0AE-62379FF96168}");
         #region IPluginFactory Implementation
         private List<object> pluginList;
-        private IServiceLocator serviceFactory;
+        private IServiceLocator serviceLocator;
         private ISelectionService selectionService;
         private IDispatcherService dispatcherService;
         private ILayersManagerService layersManagerService;
@@ -41,26 +41,26 @@ namespace Maps.Offline.Plugin
         
 
 
-        public void Initialize(IServiceLocator serviceFactory)
+        public void Initialize(IServiceLocator serviceLocator)
         {
-            Initialize(serviceFactory, true);
+            Initialize(serviceLocator, true);
         }
 
         /// <summary>
         /// With initializeUI false no controls are built, so every later UI step must tolerate null
         /// controls.
         /// </summary>
-        public void Initialize(IServiceLocator serviceFactory, bool initializeUI)
+        public void Initialize(IServiceLocator serviceLocator, bool initializeUI)
         {
-            this.serviceFactory = serviceFactory;
-            var configurationProvider = serviceFactory.GetService<IConfigurationProvider>();
+            this.serviceLocator = serviceLocator;
+            var configurationProvider = serviceLocator.GetService<IConfigurationProvider>();
             // Registers this plugin's settings section under its fixed guid.
             configurationProvider.Register(guid, "Offline");
 
 
-            IUIPopulationService uiService = serviceFactory.GetService<IUIPopulationService>();
-            this.selectionService = serviceFactory.GetService<ISelectionService>();
-            this.dispatcherService = serviceFactory.GetService<IDispatcherService>();
+            IUIPopulationService uiService = serviceLocator.GetService<IUIPopulationService>();
+            this.selectionService = serviceLocator.GetService<ISelectionService>();
+            this.dispatcherService = serviceLocator.GetService<IDispatcherService>();
             selectionService.CurrentLayerChanged += selectionService_CurrentLayerChanged;
 
             // register my MicroScope Manager
@@ -70,11 +70,11 @@ namespace Maps.Offline.Plugin
             pluginList = new List<object> { offlineMicroscopeManager };
 
 
-            layersManagerService = serviceFactory.GetService<ILayersManagerService>();
+            layersManagerService = serviceLocator.GetService<ILayersManagerService>();
 
             // Tile layers copied through this handler are stamped with this plugin's guid so its
             // edit controls serve them.
-            serviceFactory.GetService<ITileLayerCreationService>().
+            serviceLocator.GetService<ITileLayerCreationService>().
                 RegisterTileCopyHandler(PluginGuid, CreateTileLayerCopyHandler);
 
             // TileSet edit control
@@ -91,9 +91,9 @@ namespace Maps.Offline.Plugin
                 uiService.AddControl(new AnnotationControlPlugin("Annotation", annotationBasicControl, 1, PluginGuid));
                 uiService.AddControl(new AnnotationControlPlugin("Advanced", annotationAdvancedControl, 2, PluginGuid));
 
-                var layerTreeTileLayerContextMenuViewModel = new Rendario.Applications.Perseus.Plugin.Offline.ViewModels.LayerTreeTileLayerContextMenuViewModel(selectionService, dispatcherService, serviceFactory.GetService<IDialogService>(), serviceFactory.GetService<IStitchingService>());
+                var layerTreeTileLayerContextMenuViewModel = new Rendario.Applications.Perseus.Plugin.Offline.ViewModels.LayerTreeTileLayerContextMenuViewModel(selectionService, dispatcherService, serviceLocator.GetService<IDialogService>(), serviceLocator.GetService<IStitchingService>());
 
-                var menuService = serviceFactory.GetService<IMenuPopulationService>();
+                var menuService = serviceLocator.GetService<IMenuPopulationService>();
                 // The factory runs per menu request, but all menus share one view model, which is
                 // never disposed here.
                 menuService.RegisterMenuAddon("layerTreeTileLayerContextMenu", PluginGuid,
@@ -106,7 +106,7 @@ namespace Maps.Offline.Plugin
             // set histogram tails when running online
             if (OfflineMicroscopeManager.Online)
             {
-                var histogramSettings = serviceFactory.GetService<IApplicationService>().GetSettings<IHistogramSettings>();
+                var histogramSettings = serviceLocator.GetService<IApplicationService>().GetSettings<IHistogramSettings>();
                 if (histogramSettings != null)
                 {
                     if (!histogramSettings.WhiteTailSet)
@@ -130,7 +130,7 @@ namespace Maps.Offline.Plugin
                     IMicroscopeManager currentMicroscopeManager = null;
                     // Prefers a microscope manager from another plugin; with several, the last one
                     // enumerated wins.
-                    foreach (var microscopeManager in serviceFactory.GetServices<IMicroscopeManager>())
+                    foreach (var microscopeManager in serviceLocator.GetServices<IMicroscopeManager>())
                     {
                         if (!microscopeManager.PluginGuid.Equals(PluginGuid))
                         {
@@ -143,7 +143,7 @@ namespace Maps.Offline.Plugin
                     {
                         currentMicroscopeManager = offlineMicroscopeManager;
                     }
-                    annotationViewModel = new AnnotationViewModel(serviceFactory, currentMicroscopeManager);
+                    annotationViewModel = new AnnotationViewModel(serviceLocator, currentMicroscopeManager);
                 }
                 return annotationViewModel;
             }
@@ -161,7 +161,7 @@ namespace Maps.Offline.Plugin
                     // switched, so the view never binds to a disposed object.
                     var oldViewModel = tileSetEditViewModel;
                     tileSetEditViewModel = selectionService.CurrentLayer is ITileLayer tileLayer
-                        ? new TileSetEditViewModel(serviceFactory, null, tileLayer)
+                        ? new TileSetEditViewModel(serviceLocator, null, tileLayer)
                         : null;
                     dispatcherService.BeginInvoke(() =>
                     {
